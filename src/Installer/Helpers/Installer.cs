@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using Ionic.Zip;
 using WelraRix.Base.Classes;
 using WelraRix.Definitions.Constants;
-using WelraRix.Licence.Classes;
 
 namespace WelraRix.Installer.Helpers
 {
