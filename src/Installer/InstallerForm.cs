@@ -153,7 +153,7 @@ namespace WelraRix.Installer
                 {
                     string zipFilePath = Path.Combine(_updaterPath, _fileInfo.FileName);
                     string retErrorMessage = "";
-                    if (_installerHelper.GetInstallFile(_fileInfo, IsNxS, retErrorMessage))
+                    if (_installerHelper.GetInstallFile(_fileInfo, IsNxS, ref retErrorMessage))
                     {
                         List<string> filesInStream = FilesInZipArchive(zipFilePath);
                         if (filesInStream == null)
@@ -175,7 +175,7 @@ namespace WelraRix.Installer
         private bool TryInstallApp()
         {
             string retErrorMessage = "";
-            if (_installerHelper.GetInstallFile(_fileInfo, IsNxS, retErrorMessage))
+            if (_installerHelper.GetInstallFile(_fileInfo, IsNxS, ref retErrorMessage))
             {
                 UnpackInstall(_fileInfo);
                 _installerHelper.AppVersion = _fileInfo.VersionString;

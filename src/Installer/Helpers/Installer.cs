@@ -211,7 +211,7 @@ namespace WelraRix.Installer.Helpers
 			return returnOk;
 		}
 
-		internal bool GetInstallFile(UpdaterFileInfo fileInfo, bool isNxConnection, string errMsg)
+		internal bool GetInstallFile(UpdaterFileInfo fileInfo, bool isNxConnection, ref string errMsg)
 		{
 			if (!Directory.Exists(UpdatesDirectory))
 			{
@@ -229,19 +229,19 @@ namespace WelraRix.Installer.Helpers
 			{
 				if (fileInfo.FileSource == UpdaterFileSource.Web)
 				{
-					returnOk = GetFileFromUrl(UpdatesDirectory, fileInfo, isNxConnection, errMsg);
+					returnOk = GetFileFromUrl(UpdatesDirectory, fileInfo, isNxConnection, ref errMsg);
 				}
 				else
 				{
 					var dir = UpdateFilePath;
-					returnOk = GetFileFromPath(UpdatesDirectory, fileInfo, dir, errMsg);
+					returnOk = GetFileFromPath(UpdatesDirectory, fileInfo, dir, ref errMsg);
 				}
 			}
 			return returnOk;
 		}
 
 
-		private bool GetFileFromUrl(string updatesDirectory, UpdaterFileInfo fileInfo, bool isNxConnection, string errMsg) {
+		private bool GetFileFromUrl(string updatesDirectory, UpdaterFileInfo fileInfo, bool isNxConnection, ref string errMsg) {
 
 			var fileList = new List<string>();
 
@@ -264,7 +264,7 @@ namespace WelraRix.Installer.Helpers
 			return true;
 		}
 
-		private bool GetFileFromPath(string updatesDirectory, UpdaterFileInfo fileInfo, string sourceDirectory, string errMsg) {
+		private bool GetFileFromPath(string updatesDirectory, UpdaterFileInfo fileInfo, string sourceDirectory, ref string errMsg) {
 
 			var sourceFile = Path.Combine(sourceDirectory, fileInfo.FileName);
 			var destFile = Path.Combine(updatesDirectory, fileInfo.FileName);
