@@ -50,7 +50,7 @@ namespace WelraRix.Installer.Helpers
             this.btnYes.Location = new System.Drawing.Point(104, 78);
             this.btnYes.Name = "btnYes";
             this.btnYes.Size = new System.Drawing.Size(81, 29);
-            this.btnYes.TabIndex = 1;
+            this.btnYes.TabIndex = 2;
             this.btnYes.Text = "Yes";
             this.btnYes.UseVisualStyleBackColor = true;
             // 
@@ -60,7 +60,7 @@ namespace WelraRix.Installer.Helpers
             this.btnNo.Location = new System.Drawing.Point(199, 78);
             this.btnNo.Name = "btnNo";
             this.btnNo.Size = new System.Drawing.Size(81, 29);
-            this.btnNo.TabIndex = 2;
+            this.btnNo.TabIndex = 1;
             this.btnNo.Text = "No";
             this.btnNo.UseVisualStyleBackColor = true;
             // 
