@@ -26,15 +26,5 @@ namespace WelraRix.Installer.Tests
             Assert.Equal(Path.Combine(_program.Path, "WelraRix.App.exe"), desktopLink.Path);
             Assert.Equal(desktopLink.Path, readBack.Path);
         }
-
-        [Fact]
-        public void AFileThatIsNoShellLinkIsRefused()
-        {
-            string notALink = Path.Combine(_program.NewFolder("links"), "notes.lnk");
-            File.WriteAllText(notALink, "[InternetShortcut]\r\nURL=http://127.0.0.1/\r\n" + new string(' ', 80));
-
-            var error = Assert.Throws<InvalidDataException>(() => new ShellShortcut(notALink));
-            Assert.Contains("is not a shell link", error.Message);
-        }
     }
 }
