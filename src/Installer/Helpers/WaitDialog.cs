@@ -28,10 +28,7 @@ namespace WelraRix.Installer.Helpers
             mSecondsLeft--;
             ShowSecondsLeft();
             if (mSecondsLeft <= 0)
-            {
-                timerCountDown.Stop();
                 DialogResult = DialogResult.No;
-            }
         }
 
         private void WaitDialog_FormClosing(object sender, FormClosingEventArgs e)
