@@ -59,7 +59,7 @@ namespace WelraRix.Installer
                 return;
             }
 
-            if (!e.Cancelled)
+            if (!e.Cancelled && e.Result != null)
                 Close();
         }
 
@@ -67,7 +67,7 @@ namespace WelraRix.Installer
         {
             if (TryInstallApp())
             {
-                WrapUpAndClose();
+                Invoke(new Action(WrapUpAndClose));
                 e.Result = true;
             }
         }
@@ -168,7 +168,7 @@ namespace WelraRix.Installer
             }
             finally
             {
-                _cancelCloseEvent = false;
+                _cancelCloseEvent = bwExtractZipFiles.IsBusy;
             }
         }
 
@@ -182,7 +182,7 @@ namespace WelraRix.Installer
                 return true;
             }
 
-            MessageBox.Show(this, retErrorMessage, @"An Error Has Occurred", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            Invoke(new Action(() => MessageBox.Show(this, retErrorMessage, @"An Error Has Occurred", MessageBoxButtons.OK, MessageBoxIcon.Error)));
             return false;
         }
 
@@ -353,7 +353,7 @@ namespace WelraRix.Installer
                 MessageBox.Show(this, @"WelraRix was successfully installed." + Environment.NewLine +
                                       @"Version: " + _installerHelper.AppVersion, @"Install Succeeded",
                     MessageBoxButtons.OK,
-                    MessageBoxIcon.Warning);
+                    MessageBoxIcon.Information);
         }
 
         private void AddShortcuts()

@@ -10,7 +10,8 @@ namespace WelraRix.Installer.Tests
 {
     /// <summary>
     /// Runs a window in its own message loop as a user would meet it: the wait dialog is answered
-    /// with No at once (install now), and each message box is noted by its caption and closed.
+    /// with No at once (install now), and each message box is noted by its caption (and whether it
+    /// came up off the UI thread) and closed.
     /// The window is closed once a message box has come up and gone, or after a time limit.
     /// Every window runs on one UI thread, since Mono's WinForms marshals background work back to
     /// the first thread that made a control.
@@ -73,7 +74,7 @@ namespace WelraRix.Installer.Tests
                             open.DialogResult = DialogResult.No;
                         else if (open.GetType().Name == "MessageBoxForm")
                         {
-                            captions.Add(open.Text);
+                            captions.Add(open.InvokeRequired ? open.Text + " (off the UI thread)" : open.Text);
                             open.Close();
                         }
                     }

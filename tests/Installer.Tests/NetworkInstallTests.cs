@@ -1,6 +1,8 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using WelraRix.Installer.Helpers.Shortcuts;
 using Xunit;
 
@@ -24,9 +26,9 @@ namespace WelraRix.Installer.Tests
             return folder;
         }
 
-        private void WriteNetworkIni(string folder)
+        private void WriteNetworkIni(string folder, bool showConfirmSuccessMessage = false)
         {
-            _program.WriteIbisIni("[Updater]", "UpdatesFromWeb=False", "UpdatesFromPath=True", "UpdateFilePath=" + folder, "ShowConfirmSuccessMessage=False");
+            _program.WriteIbisIni("[Updater]", "UpdatesFromWeb=False", "UpdatesFromPath=True", "UpdateFilePath=" + folder, "ShowConfirmSuccessMessage=" + showConfirmSuccessMessage);
         }
 
         [Fact]
@@ -48,6 +50,29 @@ namespace WelraRix.Installer.Tests
             string target = Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "WelraRix.App.exe");
             foreach (string folder in new[] { Path.Combine(_program.Scratch, "Northwind Systems"), _program.Desktop, _program.StartMenu })
                 Assert.Equal(target, new ShellShortcut(Path.Combine(folder, "WelraRix.lnk")).Path);
+        }
+
+        [Fact]
+        public void TheWindowStaysOpenWhileTheReleaseIsUnpackedAndReportsSuccessOverIt()
+        {
+            WriteNetworkIni(ReleasesFolder("WelraRix.01.00.00.zip"), true);
+            bool closedWhileUnpacking = false;
+
+            var boxes = FormDriver.Run(() =>
+            {
+                var form = new InstallerForm();
+                var worker = (BackgroundWorker)typeof(InstallerForm).GetField("bwExtractZipFiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                worker.ProgressChanged += (sender, e) =>
+                {
+                    form.Close();
+                    closedWhileUnpacking |= form.IsDisposed;
+                };
+                return form;
+            });
+
+            Assert.False(closedWhileUnpacking);
+            Assert.Equal(new[] { "Install Succeeded" }, boxes);
+            Assert.Contains("AppVersion=1.0.0", File.ReadAllLines(_program.IbisIni));
         }
 
         [Fact]
@@ -73,7 +98,7 @@ namespace WelraRix.Installer.Tests
         [Fact]
         public void OnlyReleaseZipsAreListedWithTheirFiveParts()
         {
-            string folder = ReleasesFolder("WelraRix.01.02.00.zip", "WELRARIX.02.00.00.ZIP", "Other.03.00.00.zip", "WelraRix.04.00.zip", "WelraRix.05.xx.00.zip", "WelraRix.06.00.00.txt");
+            string folder = ReleasesFolder("WelraRix.01.02.00.zip", "WELRARIX.02.00.00.ZIP", "WelraRix.03.00.00.zip.bak", "Other.03.00.00.zip", "WelraRix.04.00.zip", "WelraRix.05.xx.00.zip", "WelraRix.06.00.00.txt");
             WriteNetworkIni(folder);
 
             var releases = new Helpers.Installer(_program.IbisIni).GetUpdateFileList(true);
@@ -90,12 +115,12 @@ namespace WelraRix.Installer.Tests
         public void AFailedCopyHandsBackItsErrorText()
         {
             WriteNetworkIni(ReleasesFolder("WelraRix.01.00.00.zip"));
-            Directory.CreateDirectory(_program.Updates);
-            File.WriteAllText(Path.Combine(_program.Updates, "WelraRix.01.00.00.zip"), "partial");
             var installer = new Helpers.Installer(_program.IbisIni);
+            UpdaterFileInfo release = installer.GetUpdateFileList(true).Single();
+            File.Delete(Path.Combine(_program.Scratch, "releases", "WelraRix.01.00.00.zip"));
             string errorMessage = "";
 
-            Assert.False(installer.GetInstallFile(installer.GetUpdateFileList(true).Single(), true, ref errorMessage));
+            Assert.False(installer.GetInstallFile(release, true, ref errorMessage));
             Assert.StartsWith("Error copying '" + Path.Combine(_program.Scratch, "releases", "WelraRix.01.00.00.zip") + "'", errorMessage);
         }
     }

@@ -141,12 +141,12 @@ namespace WelraRix.Installer.Helpers
 			}
 		}
 
-		public bool ShellToUpdater(UpdaterFileInfo fileInfo, string errMsg) {
+		public bool ShellToUpdater(UpdaterFileInfo fileInfo, ref string errMsg) {
 
-			return ShellToUpdater(fileInfo, UpdatesDirectory, errMsg);
+			return ShellToUpdater(fileInfo, UpdatesDirectory, ref errMsg);
 		}
 
-		public bool ShellToUpdater(UpdaterFileInfo fileInfo, string updatesDir, string errMsg) {
+		public bool ShellToUpdater(UpdaterFileInfo fileInfo, string updatesDir, ref string errMsg) {
 
 			var fullAppPath = Path.Combine(updatesDir, Constants.UpdaterAppExe);
 
@@ -168,7 +168,8 @@ namespace WelraRix.Installer.Helpers
 
 		public bool ShellToUpdater(UpdaterFileInfo fileInfo) {
 
-			return ShellToUpdater(fileInfo, UpdatesDirectory);
+			var errMsg = "";
+			return ShellToUpdater(fileInfo, ref errMsg);
 		}
 
 		public string UpdatesDirectory
@@ -255,6 +256,7 @@ namespace WelraRix.Installer.Helpers
 			var downloadForm = new DownloadForm(dnldUrl, updatesDirectory, fileList) { TopMost = true };
 
 			downloadForm.ShowDialog();
+			downloadForm.Dispose();
 
 			if (downloadForm.CopyErrors.Count > 0) {
 				errMsg = "WelraRix updates failed to download from '" + dnldUrl + "'";
@@ -270,7 +272,7 @@ namespace WelraRix.Installer.Helpers
 			var destFile = Path.Combine(updatesDirectory, fileInfo.FileName);
 
 			try {
-				File.Copy(sourceFile, destFile);
+				File.Copy(sourceFile, destFile, true);
 			}
 			catch (Exception ex) {
 				errMsg = String.Format("Error copying '{0}' To {1}'{2}'{1}{1}{3}", sourceFile, Environment.NewLine, destFile, ex.Message);
@@ -338,6 +340,7 @@ namespace WelraRix.Installer.Helpers
 			var downloadForm = new DownloadForm(dnldUrl, updatesDirectory, fileList);
 
 			downloadForm.ShowDialog();
+			downloadForm.Dispose();
 
 			if (downloadForm.CopyErrors.Count > 0) {
 				var copyErrorString = string.Join(Environment.NewLine, downloadForm.CopyErrors.ToArray());
@@ -357,7 +360,7 @@ namespace WelraRix.Installer.Helpers
 			var destFile = Path.Combine(updatesDirectory, fileInfo.FileName);
 
 			try {
-				File.Copy(sourceFile, destFile);
+				File.Copy(sourceFile, destFile, true);
 			}
 			catch (Exception ex) {
 				MessageBox.Show("Could not copy \r\n" + sourceFile + "\r\nTo \r\n" + destFile + "\r\n\r\n" + ex.Message, "Problem Copying File", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -439,7 +442,7 @@ namespace WelraRix.Installer.Helpers
 
 		private bool IsUpdateFile(string fileName) {
 			var compsLower = fileName.ToLower().Split('.');
-			if (compsLower.Length < 5) {
+			if (compsLower.Length != 5) {
 				return false;
 			}
 
