@@ -7,10 +7,12 @@ namespace WelraRix.Installer.Tests
     [Collection("Program folder")]
     public class IniFileTests
     {
+        private readonly ProgramFolder _program;
         private readonly SimpleIniFile _ini;
 
         public IniFileTests(ProgramFolder program)
         {
+            _program = program;
             _ini = new SimpleIniFile { IniFilePath = Path.Combine(program.NewFolder("ini"), "settings.ini") };
         }
 
@@ -28,6 +30,19 @@ namespace WelraRix.Installer.Tests
             // An empty default writes nothing.
             Assert.Equal("", _ini.GetValue("Updater", "UpdateFilePath", ""));
             Assert.Equal(2, Lines().Length);
+        }
+
+        [Fact]
+        public void AnIniFileCreatedInTheProgramFolderIsTheOneWritten()
+        {
+            File.Delete(_program.IbisIni);
+            var ini = new SimpleIniFile();
+            string errMsg;
+
+            Assert.True(ini.CreateIniFileIfNotExists("ibis.ini", out errMsg));
+            ini.SetValue("Updater", "AppVersion", "1.2.0");
+
+            Assert.Equal(new[] { "[Updater]", "AppVersion=1.2.0" }, File.ReadAllLines(_program.IbisIni));
         }
 
         [Fact]

@@ -322,8 +322,10 @@ namespace WelraRix.Base.Classes
 			try
 			{
 				// Dispose releases the handle so the new empty file can be written through the API
-				// calls. IniFilePath is not set here.
-				System.IO.File.Create(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath).ToLower(), iniFileName)).Dispose();
+				// calls, which then use it through IniFilePath.
+				string iniFilePath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath).ToLower(), iniFileName);
+				System.IO.File.Create(iniFilePath).Dispose();
+				this.IniFilePath = iniFilePath;
 
 				return true;
 
