@@ -56,6 +56,8 @@ namespace WelraRix.Installer.Helpers
             ProgressBar.Maximum = 100;
             ProgressBar.Value = 0;
             mCurrentFileUri = sourceFileUri.ToString();
+            if (webClient != null)
+                webClient.Dispose();
             webClient = new WebClient();
             webClient.DownloadProgressChanged += WebClient_DownloadProgressChanged;
             webClient.DownloadFileCompleted += WebClient_DownloadFileCompleted;
@@ -64,6 +66,10 @@ namespace WelraRix.Installer.Helpers
 
         private void WebClient_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
         {
+            // Cancelled by closing the form, which has already noted the file.
+            if (e.Cancelled)
+                return;
+
             if (e.Error == null)
             {
                 string destFilePath = Path.Combine(mDestPath, mDownloading);
