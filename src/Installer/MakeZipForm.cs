@@ -53,10 +53,12 @@ namespace WelraRix.Installer
             {
                 System.Windows.Forms.MessageBox.Show(this, "Creation of zip file completed", "Finished",
                     System.Windows.Forms.MessageBoxButtons.OK,
-                    System.Windows.Forms.MessageBoxIcon.Warning);
+                    System.Windows.Forms.MessageBoxIcon.Information);
             }
             else
             {
+                if (e.Error != null)
+                    _zipCreationError += e.Error.Message;
                 _zipCreationError = "The Zip could not be created for the following reason(s):" + System.Environment.NewLine + _zipCreationError;
 
                 System.Windows.Forms.MessageBox.Show(this, _zipCreationError,
@@ -334,7 +336,7 @@ namespace WelraRix.Installer
 
         private void bwZipFiles_DoWork(object sender, DoWorkEventArgs e)
         {
-            _zipCreated = CreateZipArchive((string[])e.Argument, txtOutputDir.Text);
+            _zipCreated = CreateZipArchive((string[])e.Argument, (string)Invoke(new Func<string>(() => txtOutputDir.Text)));
         }
 
         #endregion
@@ -478,16 +480,18 @@ namespace WelraRix.Installer
 
         private bool CreateZipArchive(string[] filenames, string targetDirectory)
         {
-            string sourceDir = txtSourceDir.Text;
+            // The worker reads the window's controls on the UI thread.
+            string sourceDir = (string)Invoke(new Func<string>(() => txtSourceDir.Text));
+            bool includeGateController = (bool)Invoke(new Func<bool>(() => chkBoxIncludeGateController.Checked));
 
             if(!OKToCreateZip(filenames, targetDirectory, sourceDir))
             {
                 return false;
             }
 
+            string currentDir = Directory.GetCurrentDirectory();
             try
             {
-                string currentDir = Directory.GetCurrentDirectory();
                 // AddFile below is given bare file names, which resolve against the current
                 // directory and land at the root of the archive, so the source folder must be
                 // current before the loop.
@@ -518,12 +522,12 @@ namespace WelraRix.Installer
                     // it checked, the throw lands in the catch below and no zip is saved.
                     if (Directory.Exists(gcDirFullPath))
                     {
-                        if (chkBoxIncludeGateController.Checked)
+                        if (includeGateController)
                             zip.AddDirectory(gcDirFullPath, _GateControllerDir);
                     }
                     else
                     {
-                        if (chkBoxIncludeGateController.Checked)
+                        if (includeGateController)
                             throw new Exception(string.Format("Gate controller dir '{0}' not found.{1}" +
                             "Uncheck 'Include Gate Controller' or create the directory and copy Gate controller code to it", _GateControllerDir, Environment.NewLine));
                     }
@@ -547,6 +551,7 @@ namespace WelraRix.Installer
             }
             catch (Exception ex1)
             {
+                Directory.SetCurrentDirectory(currentDir);
                 _zipCreationError = string.Format("Exception Occurred :{0}{1}{2}", ex1.Message, Environment.NewLine, ex1.StackTrace.ToString());
                 return false;
             }
@@ -609,6 +614,11 @@ namespace WelraRix.Installer
             if (!chkIncludePDBFiles.Checked)
             {
                 regexStrings.Add("^*.pdb$");
+            }
+
+            if (!Directory.Exists(DirectoryToZip))
+            {
+                return new string[0];
             }
 
             string[] filesFound = Directory.GetFiles(DirectoryToZip).Where(d => regexStrings.All(s => !Regex.IsMatch(d, s))).ToArray();

@@ -85,6 +85,14 @@ namespace WelraRix.Installer.Tests
         }
 
         [Fact]
+        public void AMissingSourceFolderIsReported()
+        {
+            File.WriteAllLines(_program.MakeZipIni, new[] { "[MakeZip]", "SourceDir=" + Path.Combine(_source, "gone"), "OutputDir=" + _output });
+
+            Assert.Equal(new[] { "No Files Found" }, FormDriver.Run(() => new MakeZipForm("2.1.0"), form => Click(form, "btnMakeZip")));
+        }
+
+        [Fact]
         public void WithoutAVersionTheLastZipInTheOutputFolderIsRaisedByOne()
         {
             File.WriteAllText(Path.Combine(_output, "WelraRix.02.00.09.zip"), "");
