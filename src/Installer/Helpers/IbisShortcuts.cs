@@ -32,14 +32,16 @@ namespace WelraRix.Installer.Helpers
             specialFolders.Add(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             specialFolders.Add(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu));
             List<string> newArr = new List<string>();
-            string[] pathParts = StartMenuPathAllUsers().Split(Path.DirectorySeparatorChar);
+            string startMenuPath = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu);
 
+            // The all-users twin of each folder: the same place under the all-users start menu,
+            // else (the desktop) the all-users desktop.
             foreach (string folder in specialFolders)
             {
-                string[] parts = folder.Split(Path.DirectorySeparatorChar);
-                parts[1] = pathParts[1];
-                parts[2] = pathParts[2];
-                newArr.Add(string.Join(Path.DirectorySeparatorChar.ToString(), parts));
+                if (folder.StartsWith(startMenuPath))
+                    newArr.Add(StartMenuPathAllUsers() + folder.Substring(startMenuPath.Length));
+                else
+                    newArr.Add(Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory));
             }
 
             specialFolders.AddRange(newArr);
