@@ -33,13 +33,14 @@ namespace WelraRix.Installer.Helpers
             specialFolders.Add(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu));
             List<string> newArr = new List<string>();
             string startMenuPath = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu);
+            string allUsersStartMenuPath = StartMenuPathAllUsers();
 
             // The all-users twin of each folder: the same place under the all-users start menu,
             // else (the desktop) the all-users desktop.
             foreach (string folder in specialFolders)
             {
                 if (folder.StartsWith(startMenuPath))
-                    newArr.Add(StartMenuPathAllUsers() + folder.Substring(startMenuPath.Length));
+                    newArr.Add(allUsersStartMenuPath + folder.Substring(startMenuPath.Length));
                 else
                     newArr.Add(Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory));
             }
