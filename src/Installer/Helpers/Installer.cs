@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
-using System.Timers;
 using System.Windows.Forms;
 using Ionic.Zip;
 using WelraRix.Base.Classes;
@@ -51,21 +50,13 @@ namespace WelraRix.Installer.Helpers
 
 		internal bool UpdatesFromWeb
 		{
-			get
-			{
-				var fromWeb = _iniFile.GetValueAsBoolean(IniSection_Updater, IniSetting_UpdatesFromWeb, true);
-				return fromWeb;
-			}
+			get { return _iniFile.GetValueAsBoolean(IniSection_Updater, IniSetting_UpdatesFromWeb, true); }
 			set { _iniFile.SetValue(IniSection_Updater, IniSetting_UpdatesFromWeb, value.ToString()); }
 		}
 
 		internal bool UpdatesFromPath
 		{
-			get
-			{
-				var fromPath = _iniFile.GetValueAsBoolean(IniSection_Updater, IniSetting_UpdatesFromPath, false);
-				return fromPath;
-			}
+			get { return _iniFile.GetValueAsBoolean(IniSection_Updater, IniSetting_UpdatesFromPath, false); }
 			set { _iniFile.SetValue(IniSection_Updater, IniSetting_UpdatesFromPath, value.ToString()); }
 		}
 
@@ -205,8 +196,7 @@ namespace WelraRix.Installer.Helpers
 				}
 				else
 				{
-					var dir = UpdateFilePath;
-					returnOk = GetFileFromPath(UpdatesDirectory, fileInfo, dir);
+					returnOk = GetFileFromPath(UpdatesDirectory, fileInfo, UpdateFilePath);
 				}
 			}
 			return returnOk;
@@ -234,8 +224,7 @@ namespace WelraRix.Installer.Helpers
 				}
 				else
 				{
-					var dir = UpdateFilePath;
-					returnOk = GetFileFromPath(UpdatesDirectory, fileInfo, dir, ref errMsg);
+					returnOk = GetFileFromPath(UpdatesDirectory, fileInfo, UpdateFilePath, ref errMsg);
 				}
 			}
 			return returnOk;
@@ -245,9 +234,6 @@ namespace WelraRix.Installer.Helpers
 		private bool GetFileFromUrl(string updatesDirectory, UpdaterFileInfo fileInfo, bool isNxConnection, ref string errMsg) {
 
 			var fileList = new List<string>();
-
-			var zipFile = Path.Combine(updatesDirectory, fileInfo.FileName);
-			var zipFileInfo = new FileInfo(zipFile);
 
 			var dnldUrl = ResolveDownloadURL(isNxConnection);
 
@@ -332,9 +318,6 @@ namespace WelraRix.Installer.Helpers
 
 			var fileList = new List<string>();
 
-			var zipFile = Path.Combine(updatesDirectory, fileInfo.FileName);
-			var zipFileInfo = new FileInfo(zipFile);
-
 			fileList.Add(fileInfo.FileName);
 
 			var downloadForm = new DownloadForm(dnldUrl, updatesDirectory, fileList);
@@ -407,7 +390,7 @@ namespace WelraRix.Installer.Helpers
 				return fileInfos;
 			}
 
-			// list the directory listing that came back from the Apache server
+			// list the directory listing that came back from the IIS server
 
 			var textLines = html.Split(new[] { "<br>" }, StringSplitOptions.None);
 
@@ -417,9 +400,9 @@ namespace WelraRix.Installer.Helpers
 					var fileComponents = filePart.Split(' ');
 					if (fileComponents.Length == 6 && IsNumeric(fileComponents[3])) {
 						// we have enough components to be a file
-						var item4length = fileComponents[5].IndexOf('>') + 1;
-						var item4endLength = (fileComponents[5].IndexOf('<')) - item4length;
-						var filename = fileComponents[5].Substring(item4length, item4endLength);
+						var nameStart = fileComponents[5].IndexOf('>') + 1;
+						var nameLength = fileComponents[5].IndexOf('<') - nameStart;
+						var filename = fileComponents[5].Substring(nameStart, nameLength);
 						if (IsUpdateFile(filename)) {
 							var zipInfo = new UpdaterFileInfo(filename, UpdaterFileSource.Web);
 							zipInfo.DateTimeString = fileComponents[0] + " " + fileComponents[1] + " " + fileComponents[2];
@@ -436,8 +419,7 @@ namespace WelraRix.Installer.Helpers
 
 		private bool IsNumeric(string txt) {
 			double num;
-			var isNum = double.TryParse(txt, out num);
-			return isNum;
+			return double.TryParse(txt, out num);
 		}
 
 		private bool IsUpdateFile(string fileName) {
@@ -481,11 +463,11 @@ namespace WelraRix.Installer.Helpers
 		}
 
 		public void UpdateIniFile(string zipFileName) {
-			var compsLower = zipFileName.Split('.');
+			var parts = zipFileName.Split('.');
 
-			var appMajor = int.Parse(compsLower[1]);
-			var appMinor = int.Parse(compsLower[2]);
-			var appPatch = int.Parse(compsLower[3]);
+			var appMajor = int.Parse(parts[1]);
+			var appMinor = int.Parse(parts[2]);
+			var appPatch = int.Parse(parts[3]);
 
 			var appVersion = string.Format("{0}.{1}.{2}", appMajor, appMinor, appPatch);
 
