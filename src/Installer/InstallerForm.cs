@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Ionic.Zip;
+using WelraRix.Definitions.Constants;
 using WelraRix.Installer.Helpers;
 using WelraRix.Linked;
 
@@ -14,9 +15,9 @@ namespace WelraRix.Installer
     {
         private UpdaterFileInfo _fileInfo;
         private Helpers.Installer _installerHelper = new Helpers.Installer();
-        private bool _IsFirstTime = true;
+        private bool _isFirstTime = true;
         private string _appPath = string.Empty;
-        private string _updaterPath = string.Empty;
+        private string _updatesPath = string.Empty;
         private int _progressStep;
         private bool _cancelCloseEvent;
 
@@ -33,7 +34,7 @@ namespace WelraRix.Installer
             bwExtractZipFiles.ProgressChanged += bwExtractZipFiles_ProgressChanged;
 
             _appPath = Path.GetDirectoryName(Application.ExecutablePath).ToLower();
-            _updaterPath = Path.Combine(_appPath, "Updates");
+            _updatesPath = Path.Combine(_appPath, Constants.UpdatesDir);
 
             TopMost = true;
         }
@@ -74,9 +75,9 @@ namespace WelraRix.Installer
 
         private void InstallerForm_Activated(object sender, EventArgs e)
         {
-            if (_IsFirstTime)
+            if (_isFirstTime)
             {
-                _IsFirstTime = false;
+                _isFirstTime = false;
                 _installerHelper.FindIbisIniFile();
                 ReadIniFileToUi();
                 WaitDialog waitDialog = new WaitDialog {TopMost = true};
@@ -87,8 +88,7 @@ namespace WelraRix.Installer
 
         private bool CheckUpdateSettings()
         {
-            bool retVal = chkWeb.Checked ? CheckInternetStatus() : CheckNetworkFileUpdate();
-            return retVal;
+            return chkWeb.Checked ? CheckInternetStatus() : CheckNetworkFileUpdate();
         }
 
         private bool CheckNetworkFileUpdate()
@@ -99,8 +99,8 @@ namespace WelraRix.Installer
             if (Directory.Exists(txtFilePath.Text) == false)
             {
                 retVal = false;
-                string str2 = string.Format("The network file path '{0}' does not exist or you do not have required permissions.{1}Please check your settings.", txtFilePath.Text, Environment.NewLine);
-                MessageBox.Show(this, str2, @"Could Not Find Path", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                string message = string.Format("The network file path '{0}' does not exist or you do not have required permissions.{1}Please check your settings.", txtFilePath.Text, Environment.NewLine);
+                MessageBox.Show(this, message, @"Could Not Find Path", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             Cursor.Current = Cursors.Default;
 
@@ -109,8 +109,6 @@ namespace WelraRix.Installer
 
         private bool CheckInternetStatus()
         {
-            Cursor.Current = Cursors.Default;
-            
             Cursor.Current = Cursors.WaitCursor;
             bool retVal = true;
             string errorMessage = "";
@@ -127,8 +125,8 @@ namespace WelraRix.Installer
             }
             if (retVal == false)
             {
-                string str2 = string.Format("A connection could not be made to the site '{0}'.{1}The following error was returned:{1}{2}", txtWeb.Text, Environment.NewLine, errorMessage);
-                MessageBox.Show(this, str2, @"Could Not Connect", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                string message = string.Format("A connection could not be made to the site '{0}'.{1}The following error was returned:{1}{2}", txtWeb.Text, Environment.NewLine, errorMessage);
+                MessageBox.Show(this, message, @"Could Not Connect", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             Cursor.Current = Cursors.Default;
@@ -151,15 +149,15 @@ namespace WelraRix.Installer
                 _fileInfo = GetLatestVersionForInstall(IsNxS);
                 if (_fileInfo != null)
                 {
-                    string zipFilePath = Path.Combine(_updaterPath, _fileInfo.FileName);
+                    string zipFilePath = Path.Combine(_updatesPath, _fileInfo.FileName);
                     string retErrorMessage = "";
                     if (_installerHelper.GetInstallFile(_fileInfo, IsNxS, ref retErrorMessage))
                     {
-                        List<string> filesInStream = FilesInZipArchive(zipFilePath);
-                        if (filesInStream == null)
+                        List<string> filesInZip = FilesInZipArchive(zipFilePath);
+                        if (filesInZip == null)
                             return;
-                        SetProgressBar(filesInStream.Count);
-                        RemoveTmpFiles(filesInStream);
+                        SetProgressBar(filesInZip.Count);
+                        RemoveTmpFiles(filesInZip);
                         bwExtractZipFiles.RunWorkerAsync();
                     }
                     else
@@ -241,14 +239,14 @@ namespace WelraRix.Installer
                 "Ionic.Zip.dll"
             };
 
-            string zipFilePath = Path.Combine(_updaterPath, fileInfo.FileName);
+            string zipFilePath = Path.Combine(_updatesPath, fileInfo.FileName);
             ExtractZipArchive(zipFilePath, _appPath, fileExceptions);
         }
 
 
         private void ExtractZipArchive(string zipFilename, string destPath, List<string> fileExceptions)
         {
-            string fileSelectionCriteria = GetSelectionCritieria(fileExceptions);
+            string fileSelectionCriteria = GetSelectionCriteria(fileExceptions);
 
             ReadOptions options = new ReadOptions();
             _progressStep = 0;
@@ -299,7 +297,7 @@ namespace WelraRix.Installer
             }
         }
 
-        private string GetSelectionCritieria(List<string> fileExceptions)
+        private string GetSelectionCriteria(List<string> fileExceptions)
         {
             string retVal = null;
 
