@@ -27,7 +27,7 @@ namespace WelraRix.Installer
             this.label3 = new System.Windows.Forms.Label();
             this.txtOutputDir = new System.Windows.Forms.TextBox();
             this.btnMakeZip = new System.Windows.Forms.Button();
-            this.foldeDialog = new System.Windows.Forms.FolderBrowserDialog();
+            this.folderDialog = new System.Windows.Forms.FolderBrowserDialog();
             this.btnSourceBrowseDir = new System.Windows.Forms.Button();
             this.btnOutputBrowseDir = new System.Windows.Forms.Button();
             this.chkIncludeXmlFiles = new System.Windows.Forms.CheckBox();
@@ -232,7 +232,7 @@ namespace WelraRix.Installer
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.TextBox txtOutputDir;
         private System.Windows.Forms.Button btnMakeZip;
-        private System.Windows.Forms.FolderBrowserDialog foldeDialog;
+        private System.Windows.Forms.FolderBrowserDialog folderDialog;
         private System.Windows.Forms.Button btnSourceBrowseDir;
         private System.Windows.Forms.Button btnOutputBrowseDir;
         private System.Windows.Forms.CheckBox chkIncludeXmlFiles;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -51,19 +50,19 @@ namespace WelraRix.Installer
         {
             if(_zipCreated)
             {
-                System.Windows.Forms.MessageBox.Show(this, "Creation of zip file completed", "Finished",
-                    System.Windows.Forms.MessageBoxButtons.OK,
-                    System.Windows.Forms.MessageBoxIcon.Information);
+                MessageBox.Show(this, "Creation of zip file completed", "Finished",
+                    MessageBoxButtons.OK,
+                    MessageBoxIcon.Information);
             }
             else
             {
                 if (e.Error != null)
                     _zipCreationError += e.Error.Message;
-                _zipCreationError = "The Zip could not be created for the following reason(s):" + System.Environment.NewLine + _zipCreationError;
+                _zipCreationError = "The Zip could not be created for the following reason(s):" + Environment.NewLine + _zipCreationError;
 
-                System.Windows.Forms.MessageBox.Show(this, _zipCreationError,
-                                                     "Could Not Create Zip", System.Windows.Forms.MessageBoxButtons.OK,
-                                                     System.Windows.Forms.MessageBoxIcon.Error);
+                MessageBox.Show(this, _zipCreationError,
+                                                     "Could Not Create Zip", MessageBoxButtons.OK,
+                                                     MessageBoxIcon.Error);
             }
         }
 
@@ -81,17 +80,17 @@ namespace WelraRix.Installer
         #region Event Handlers
         private void btnSourceBrowseDir_Click(object sender, EventArgs e)
         {
-            if (foldeDialog.ShowDialog() == DialogResult.OK)
+            if (folderDialog.ShowDialog() == DialogResult.OK)
             {
-                txtSourceDir.Text = foldeDialog.SelectedPath;
+                txtSourceDir.Text = folderDialog.SelectedPath;
             }
         }
 
         private void btnOutputBrowseDir_Click(object sender, EventArgs e)
         {
-            if (foldeDialog.ShowDialog() == DialogResult.OK)
+            if (folderDialog.ShowDialog() == DialogResult.OK)
             {
-                txtOutputDir.Text = foldeDialog.SelectedPath;
+                txtOutputDir.Text = folderDialog.SelectedPath;
                 FindVersionParts(txtOutputDir.Text);
             }
         }
@@ -212,13 +211,12 @@ namespace WelraRix.Installer
             _zipCreationError = "";
             _zipCreated = false;
 
-            // Full path of the zip file itself, checked against an existing file of that name.
-            string targetDirectory = Path.Combine(txtOutputDir.Text, CreateNextVersionZipName());
+            string zipFilePath = Path.Combine(txtOutputDir.Text, CreateNextVersionZipName());
 
             bool proceed = true;
-            if (File.Exists(targetDirectory))
+            if (File.Exists(zipFilePath))
             {
-                string msg = string.Format("The zip file '{0}' already exists.{1}Are you sure you want to re-create it ?", targetDirectory, Environment.NewLine);
+                string msg = string.Format("The zip file '{0}' already exists.{1}Are you sure you want to re-create it ?", zipFilePath, Environment.NewLine);
                 DialogResult result = MessageBox.Show(this, msg, "Already Exists",
                                     MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question);
@@ -250,15 +248,13 @@ namespace WelraRix.Installer
                 return iExitCode;
             }
 
-            string workingFolder = string.Format("{0}", sourceDir);
-
             try
             {
                 var myProcess = new Process
                 {
                     StartInfo =
                     {
-                        WorkingDirectory = workingFolder,
+                        WorkingDirectory = sourceDir,
                         FileName = nameOfBatchFile,
                         Arguments = args,
                         CreateNoWindow = false
@@ -271,7 +267,7 @@ namespace WelraRix.Installer
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, string.Format("An error occurred running the batch file {0}{1}{2}{1}{3}", fullBatchFileName, Environment.NewLine, ex.Message, ex.StackTrace.ToString()), "Error Running Batch File",
+                MessageBox.Show(this, string.Format("An error occurred running the batch file {0}{1}{2}{1}{3}", fullBatchFileName, Environment.NewLine, ex.Message, ex.StackTrace), "Error Running Batch File",
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
             }
@@ -317,13 +313,13 @@ namespace WelraRix.Installer
                 }
                 else
                 {
-                    string msg = string.Format("Zip file creation is busy.");
+                    string msg = "Zip file creation is busy.";
                     MessageBox.Show(this, msg, "Busy", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             else
             {
-                string msg = string.Format("Either 'Source Dir' or 'Output Dir' have not been specified.");
+                string msg = "Either 'Source Dir' or 'Output Dir' have not been specified.";
                 MessageBox.Show(this, msg, "Not Specified", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -361,24 +357,22 @@ namespace WelraRix.Installer
                 // for the last zip by name.
                 if (targetName.Contains("XX"))
                 {
-                    Path.Combine(targetDirectory, "*." + _fileType);
-
                     var directory = new DirectoryInfo(targetDirectory);
                     // Sorted by name, so the last entry is the highest version only while every
                     // part stays two digits wide; "WelraRix.01.02.100.zip" sorts before
                     // "WelraRix.01.02.99.zip".
-                    var myFile = (from f in directory.GetFiles("*." + _fileType)
+                    var zipFiles = (from f in directory.GetFiles("*." + _fileType)
                                   orderby f.Name
                                   select f).ToArray();
 
-                    if (myFile.Count() > 0)
+                    if (zipFiles.Count() > 0)
                     {
-                        string fileName = myFile.Last().Name;
+                        string fileName = zipFiles.Last().Name;
                         // If the last zip does not start with the prefix, nothing is returned here
                         // and the default name at the end is used.
                         if (fileName.StartsWith(_exePrefix) && fileName.EndsWith(_fileType))
                         {
-                            string[] sequencedFileName = myFile.Last().Name.Split('.');
+                            string[] sequencedFileName = zipFiles.Last().Name.Split('.');
                             int fileVersion;
                             // Bumps the part before the extension, e.g. "WelraRix.01.02.09.zip"
                             // becomes "WelraRix.01.02.10.zip"; a non-numeric part restarts at "01".
@@ -438,7 +432,7 @@ namespace WelraRix.Installer
 
             if (filenames.Count() < 1)
             {
-                zipError += string.Format("There are no files to add to the archive") + Environment.NewLine;
+                zipError += "There are no files to add to the archive" + Environment.NewLine;
             }
 
             path = Path.Combine(sourceDir, _CE32BitFolderName);
@@ -458,24 +452,24 @@ namespace WelraRix.Installer
 
         /// <summary>
         /// Counts only top-level files; each engine folder must hold exactly _numCEFiles of them.
-        /// fileType only supplies the bitness in the message.
+        /// bitness only goes into the message.
         /// </summary>
-        private string CheckCEDirectoryFiles(string path, int fileType)
+        private string CheckCEDirectoryFiles(string path, int bitness)
         {
-            string multipleSqlCEDirFiles = "";
+            string directoryError = "";
             if(!Directory.Exists(path))
             {
-                multipleSqlCEDirFiles = "The SQL CE " + fileType + " Bit directory '" + path + "' does not exist." + Environment.NewLine;
+                directoryError = "The SQL CE " + bitness + " Bit directory '" + path + "' does not exist." + Environment.NewLine;
             }
             else
             {
                 if(Directory.GetFiles(path, "*.*").Length != _numCEFiles)
                 {
-                    multipleSqlCEDirFiles = "The SQL CE " + fileType + " Bit directory '" + path + "' should have " + _numCEFiles + " in it." + Environment.NewLine;
+                    directoryError = "The SQL CE " + bitness + " Bit directory '" + path + "' should have " + _numCEFiles + " in it." + Environment.NewLine;
                 }
             }
 
-            return multipleSqlCEDirFiles;
+            return directoryError;
         }
 
         private bool CreateZipArchive(string[] filenames, string targetDirectory)
@@ -514,8 +508,8 @@ namespace WelraRix.Installer
                         zip.AddFile(name);
                     }
 
-                    zip.AddDirectory((Path.Combine(sourceDir, _CE32BitFolderName)), _CE32BitFolderName);
-                    zip.AddDirectory((Path.Combine(sourceDir, _CE64BitFolderName)), _CE64BitFolderName);
+                    zip.AddDirectory(Path.Combine(sourceDir, _CE32BitFolderName), _CE32BitFolderName);
+                    zip.AddDirectory(Path.Combine(sourceDir, _CE64BitFolderName), _CE64BitFolderName);
 
                     var gcDirFullPath = Path.Combine(sourceDir, _GateControllerDir);
                     // A missing gate-controller folder is ignored when the box is unchecked; with
@@ -549,10 +543,10 @@ namespace WelraRix.Installer
 
                 return true;
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
                 Directory.SetCurrentDirectory(currentDir);
-                _zipCreationError = string.Format("Exception Occurred :{0}{1}{2}", ex1.Message, Environment.NewLine, ex1.StackTrace.ToString());
+                _zipCreationError = string.Format("Exception Occurred :{0}{1}{2}", ex.Message, Environment.NewLine, ex.StackTrace);
                 return false;
             }
         }
@@ -586,7 +580,7 @@ namespace WelraRix.Installer
             state = _progressStep * percent;
         }
 
-        string userMessage = string.Format("{0} of {1} {2} ({3})", _progressStep, entriesInZip, currentFile, e.EventType.ToString());
+        string userMessage = string.Format("{0} of {1} {2} ({3})", _progressStep, entriesInZip, currentFile, e.EventType);
             bwZipFiles.ReportProgress((int)state, userMessage);
         }
 
