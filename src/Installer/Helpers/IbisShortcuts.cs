@@ -1,3 +1,4 @@
+using WelraRix.Definitions.Constants;
 using WelraRix.Installer.Helpers.Shortcuts;
 using System;
 using System.Collections.Generic;
@@ -31,7 +32,7 @@ namespace WelraRix.Installer.Helpers
             specialFolders.Add(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Programs), "Northwind"));
             specialFolders.Add(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             specialFolders.Add(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu));
-            List<string> newArr = new List<string>();
+            List<string> allUsersFolders = new List<string>();
             string startMenuPath = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu);
             string allUsersStartMenuPath = StartMenuPathAllUsers();
 
@@ -40,12 +41,12 @@ namespace WelraRix.Installer.Helpers
             foreach (string folder in specialFolders)
             {
                 if (folder.StartsWith(startMenuPath))
-                    newArr.Add(allUsersStartMenuPath + folder.Substring(startMenuPath.Length));
+                    allUsersFolders.Add(allUsersStartMenuPath + folder.Substring(startMenuPath.Length));
                 else
-                    newArr.Add(Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory));
+                    allUsersFolders.Add(Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory));
             }
 
-            specialFolders.AddRange(newArr);
+            specialFolders.AddRange(allUsersFolders);
             List<ShellShortcut> allLinks = new List<ShellShortcut>();
 
             foreach (var folder in specialFolders)
@@ -59,8 +60,7 @@ namespace WelraRix.Installer.Helpers
                         ShellShortcut link = new ShellShortcut(file);
                         if (link.Path.ToLower().StartsWith(@"c:\ibis"))
                         {
-                            ShellShortcut lnk = new ShellShortcut(file);
-                            allLinks.Add(lnk);
+                            allLinks.Add(link);
                         }
                     }
                 }
@@ -107,24 +107,24 @@ namespace WelraRix.Installer.Helpers
             if (!Directory.Exists(welraRixStartMenu))
                 Directory.CreateDirectory(welraRixStartMenu);
 
-            var startWELRARIX = new ShellShortcut(Path.Combine(welraRixStartMenu, "WelraRix.lnk"),
+            var programsShortcut = new ShellShortcut(Path.Combine(welraRixStartMenu, Constants.FileName_WelraRixShortCut),
                 welraRixDir,
-                "WelraRix.App.exe",
-                "WelraRix.ico",
+                Constants.WelraRixAppExe,
+                Constants.FileName_WelraRixIcon,
                 "WelraRix reservation and ticketing system");
-            required.Add(startWELRARIX);
+            required.Add(programsShortcut);
 
-            var desktopShortcut = new ShellShortcut(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), "WelraRix.lnk"),
+            var desktopShortcut = new ShellShortcut(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), Constants.FileName_WelraRixShortCut),
                 welraRixDir,
-                "WelraRix.App.exe",
-                "WelraRix.ico",
+                Constants.WelraRixAppExe,
+                Constants.FileName_WelraRixIcon,
                 "WelraRix reservation and ticketing system");
             required.Add(desktopShortcut);
 
-            var startMenuShortcut = new ShellShortcut(Path.Combine(StartMenuPathAllUsers(), "WelraRix.lnk"),
+            var startMenuShortcut = new ShellShortcut(Path.Combine(StartMenuPathAllUsers(), Constants.FileName_WelraRixShortCut),
                 welraRixDir,
-                "WelraRix.App.exe",
-                "WelraRix.ico",
+                Constants.WelraRixAppExe,
+                Constants.FileName_WelraRixIcon,
                 "WelraRix reservation and ticketing system");
 
             required.Add(startMenuShortcut);
