@@ -16,7 +16,7 @@ namespace WelraRix.Installer
 
             // Element 0 is the executable path, so "makezip" in any case as the first argument
             // opens the zip form, with an optional version after it.
-            var arguments = System.Environment.GetCommandLineArgs();
+            var arguments = Environment.GetCommandLineArgs();
             bool bMakeZip = false;
             string versionNumToBuild = "";
             if(arguments.Length > 1)

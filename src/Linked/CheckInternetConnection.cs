@@ -85,8 +85,8 @@ namespace WelraRix.Linked
 		   bool result = false;
 		   try
 		   {
-			   var result2 = s.BeginConnect(url, 80, null, null);
-			   result2.AsyncWaitHandle.WaitOne(3000, true);
+			   var connectResult = s.BeginConnect(url, 80, null, null);
+			   connectResult.AsyncWaitHandle.WaitOne(3000, true);
 			result = s.Connected;
 		   }
 		   finally

@@ -246,7 +246,7 @@ namespace WelraRix.Base.Classes
 		/// <returns>Value contained in the Key Name if it exists else zero</returns>
 		public decimal GetValueAsDecimal(string pSection, string pKey)
 		{
-			if (!TagExists(pSection, pKey)) return 00m;
+			if (!TagExists(pSection, pKey)) return 0m;
 
 			return GetValueAsDecimal(pSection, pKey, 0);
 		}
@@ -324,7 +324,7 @@ namespace WelraRix.Base.Classes
 				// Dispose releases the handle so the new empty file can be written through the API
 				// calls, which then use it through IniFilePath.
 				string iniFilePath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath).ToLower(), iniFileName);
-				System.IO.File.Create(iniFilePath).Dispose();
+				File.Create(iniFilePath).Dispose();
 				this.IniFilePath = iniFilePath;
 
 				return true;

@@ -64,7 +64,7 @@ namespace WelraRix.Installer.Helpers
             webClient.DownloadFileAsync(sourceFileUri, destFilePathTmp);
         }
 
-        private void WebClient_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+        private void WebClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
             // Cancelled by closing the form, which has already noted the file.
             if (e.Cancelled)
@@ -89,12 +89,12 @@ namespace WelraRix.Installer.Helpers
             ContinueDownload();
         }
 
-        private void WebClient_DownloadProgressChanged(object sender, System.Net.DownloadProgressChangedEventArgs e)
+        private void WebClient_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            string s1, s2;
-            s1 = (Convert.ToDouble(e.BytesReceived) / 1024.0 / 1024.0).ToString("0.00");
-            s2 = (Convert.ToDouble(e.TotalBytesToReceive) / 1024.0 / 1024.0).ToString("0.00");
-            StatusLabel.Text = string.Format("{0} of {1} MBs. {2} % complete...", s1, s2, e.ProgressPercentage);
+            string receivedMB, totalMB;
+            receivedMB = (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00");
+            totalMB = (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00");
+            StatusLabel.Text = string.Format("{0} of {1} MBs. {2} % complete...", receivedMB, totalMB, e.ProgressPercentage);
             ProgressBar.Value = e.ProgressPercentage;
         }
 

@@ -1,7 +1,5 @@
 using System;
 
-using IWin32Window = System.Windows.Forms.IWin32Window;
-
 namespace WelraRix.Installer.Helpers.Shortcuts
 {
 	/// <summary>
