@@ -539,15 +539,16 @@ namespace WelraRix.Installer
                 // 33.33 each and end at 99, so completion is reported here.
                 bwZipFiles.ReportProgress(100, "");
 
-                Directory.SetCurrentDirectory(currentDir);
-
                 return true;
             }
             catch (Exception ex)
             {
-                Directory.SetCurrentDirectory(currentDir);
                 _zipCreationError = string.Format("Exception Occurred :{0}{1}{2}", ex.Message, Environment.NewLine, ex.StackTrace);
                 return false;
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(currentDir);
             }
         }
 
