@@ -10,6 +10,7 @@ namespace WelraRix.Installer.Helpers.Shortcuts
 	public class ShellShortcut
 	{
 		private const int HeaderSize = 0x4C;
+		private const uint LinkInfoHeaderSize = 0x1C;
 		private static readonly Guid LinkClsid = new Guid("00021401-0000-0000-C000-000000000046");
 
 		// LinkFlags
@@ -87,16 +88,15 @@ namespace WelraRix.Installer.Helpers.Shortcuts
 				byte[] volumeLabel = new byte[] { 0 };
 				byte[] localBasePath = AnsiString(Path);
 				byte[] commonPathSuffix = new byte[] { 0 };
-				const uint linkInfoHeaderSize = 0x1C;
 				uint volumeIdSize = (uint)(0x10 + volumeLabel.Length);
-				uint localBasePathOffset = linkInfoHeaderSize + volumeIdSize;
+				uint localBasePathOffset = LinkInfoHeaderSize + volumeIdSize;
 				uint commonPathSuffixOffset = localBasePathOffset + (uint)localBasePath.Length;
 				uint linkInfoSize = commonPathSuffixOffset + (uint)commonPathSuffix.Length;
 
 				writer.Write(linkInfoSize);
-				writer.Write(linkInfoHeaderSize);
+				writer.Write(LinkInfoHeaderSize);
 				writer.Write(VolumeIDAndLocalBasePath);
-				writer.Write(linkInfoHeaderSize);	// VolumeIDOffset
+				writer.Write(LinkInfoHeaderSize);	// VolumeIDOffset
 				writer.Write(localBasePathOffset);
 				writer.Write((uint)0);				// CommonNetworkRelativeLinkOffset
 				writer.Write(commonPathSuffixOffset);
@@ -153,7 +153,7 @@ namespace WelraRix.Installer.Helpers.Shortcuts
 				uint linkInfoSize = reader.ReadUInt32();
 				reader.BaseStream.Seek(linkInfoStart, SeekOrigin.Begin);
 				byte[] linkInfo = reader.ReadBytes((int)linkInfoSize);
-				if (linkInfo.Length != linkInfoSize || linkInfoSize < 0x1C)
+				if (linkInfo.Length != linkInfoSize || linkInfoSize < LinkInfoHeaderSize)
 					throw new InvalidDataException("'" + linkFile + "' is not a shell link file: its LinkInfo is cut short.");
 
 				uint linkInfoFlags = BitConverter.ToUInt32(linkInfo, 8);
